@@ -37,9 +37,8 @@ public class bullet : UnityEngine.MonoBehaviour
             case 3:
             case 4:
             case 5:
-                // from must be assigned: reading from.gameObject when from is unset throws before
-                // the null test is reached.
-                if (this.from.gameObject != null)
+                // Board objects have no from, and keep size 0.
+                if (this.from != null)
                     this.size = (this.from.gameObject.GetComponent(typeof(unit)) as unit).size;
                 // Starting at zero scale with lerpeff 1, Lerp lets Update grow the shot to full
                 // size.

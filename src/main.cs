@@ -129,6 +129,12 @@ public void OnGUI()
 				StartCoroutine(Lerp(1));
 				StartCoroutine(Lerp(5));
 			}
+			if(GUI.Button(new Rect(sw/2 - 200*sr , sh/2-25*sr + 240*sr - lerpeff[0]*100 + 50*sr , 400*sr, 70*sr)," Levels ",style[0]))
+			{
+				GUIstate = 5;
+				StartCoroutine(Lerp(1));
+				StartCoroutine(Lerp(0));
+			}
 			GUI.Label(new Rect(sw - 500*sr , sh - 200*sr , 490*sr, 70*sr), "Enjoy the game?\n Give us a rate! ->",style[4]);
 			if(GUI.Button(new Rect(sw - 100*sr , sh - 200*sr , 90*sr, 180*sr),string.Empty,style[7]))
 			{
@@ -167,29 +173,7 @@ public void OnGUI()
 			GUIUtility.RotateAroundPivot(180,new Vector2(sw/2,sh/2));
 			Buttons(1,colorpointer[teamcolor[1]]);
 			
-			if(wintimer!=-1)
-			{
-				// A second 180-degree turn makes the net rotation 0, so the countdown faces team
-				// 0's side when wteam is 1.
-				if(wteam==1)GUIUtility.RotateAroundPivot(180,new Vector2(sw/2,sh/2));
-				GUI.Label(new Rect(sw/2 - 150*sr , 10*sr + lerpeff[0]*100*sr+200*sr , 300*sr, 200*sr)," "+(int)(wintimer-Time.time),style[9]);
-
-				if(Time.time>wintimer)
-				{
-					wintimer=-1;
-					// The countdown only ends the game if the team that hit zero is still at zero
-					// when it expires. Both at zero gives a draw, and the other team then wins.
-					if(unitno[wteam]<=0 && unitno[(wteam+1)%2]<=0)
-					{
-						won = -3;
-						StartCoroutine(Lerp(3));
-					}else if(unitno[wteam]<=0)
-					{
-						StartCoroutine(Lerp(3));
-						won =(wteam+1)%2;
-					}
-				}
-			}
+			Countdown();
 
 			if(won!=-1 && won!=-2)
 			{	
@@ -297,7 +281,7 @@ public void OnGUI()
 			style[9].fontSize = style[9].fontSize*2;
 		
 			if(levelmoves<=0){
-				if( (won==-1 || won == -2))
+				if( (won==-1 || won == -2) && wintimer==-1)
 				{
 				pturn = -1;
 					GUI.Label(new Rect(sw/2 - 150*sr , 10*sr + lerpeff[0]*100*sr+200*sr , 300*sr, 200*sr)," "+(int)(lvcountdown-Time.time-1),style[9]);
@@ -319,10 +303,12 @@ public void OnGUI()
 				}
 			}
 
+			Countdown();
+
 			print("won:"+won);
 			if(won!=-1 && won!=-2){
 				print("ok");
-				GUI.color = singlecolorpointer[teamcolor[won]]*(1-lerpeff[3]);
+				GUI.color = singlecolorpointer[teamcolor[won==-3 ? 1 : won]]*(1-lerpeff[3]);
 				string gwname;
 				string greason;
 				lvcountdown=0;
@@ -512,6 +498,35 @@ public void ReduceUnit(int team){
 			wintimer=-1;
 		}else if(unitno[team]<=0)CountWin(team);
 		print(unitno[team]);
+}
+
+
+// The countdown that CountWin starts, shown and ended in multiplayer (case 2) and in a level (case 6).
+public void Countdown()
+{
+	if(wintimer!=-1)
+	{
+		// A second 180-degree turn makes the net rotation 0, so the countdown faces team
+		// 0's side when wteam is 1.
+		if(wteam==1 && GUIstate==2)GUIUtility.RotateAroundPivot(180,new Vector2(sw/2,sh/2));
+		GUI.Label(new Rect(sw/2 - 150*sr , 10*sr + lerpeff[0]*100*sr+200*sr , 300*sr, 200*sr)," "+(int)(wintimer-Time.time),style[9]);
+
+		if(Time.time>wintimer)
+		{
+			wintimer=-1;
+			// The countdown only ends the game if the team that hit zero is still at zero
+			// when it expires. Both at zero gives a draw, and the other team then wins.
+			if(unitno[wteam]<=0 && unitno[(wteam+1)%2]<=0)
+			{
+				won = -3;
+				StartCoroutine(Lerp(3));
+			}else if(unitno[wteam]<=0)
+			{
+				StartCoroutine(Lerp(3));
+				won =(wteam+1)%2;
+			}
+		}
+	}
 }
 
 
