@@ -42,6 +42,14 @@ public abstract class game : IDisposable
         return new Vector2(p.x, Screen.height - p.y);
     }
 
+    /// <summary>Runs frames until the condition holds, at most n.</summary>
+    protected static void Until(Func<bool> done, int n = 120)
+    {
+        for (int i = 0; i < n && !done(); i++) Do("wait 1");
+    }
+
+    protected static bool Near(Vector2 a, Vector2 b) => (a - b).magnitude < 1;
+
     /// <summary>Pulls back from the unit by (dx, dy) world units; it goes the other way.</summary>
     protected static void Pull(unit u, float dx, float dy)
     {
@@ -76,13 +84,13 @@ public abstract class game : IDisposable
         Do("wait 200");
     }
 
-    /// <summary>From the menu through the level map to level n (from 1).</summary>
+    /// <summary>From the menu through the level map to level n (from 1), pressed near its top: the map's faded " <Battle!> " covers its lower part.</summary>
     protected static void Level(int n)
     {
         Do("wait 200");
         Click(" Levels ");
         Do("wait 200");
-        Click((n).ToString());
-        Do("wait 120");
+        var r = Engine.controls.Single(c => c.text == n.ToString()).rect;
+        Do($"click {r.x + r.width / 2} {r.y + 20}", "wait 120");
     }
 }

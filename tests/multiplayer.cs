@@ -15,12 +15,12 @@ public class multiplayer : game
         Assert.InRange(mine.Count, 2, 7);
         Assert.Equal(mine.Count, Units(1).Count);
         foreach (var u in mine)
-            Assert.Contains(Units(1), t => (At(t) - Mirror(At(u))).magnitude < 1 && t.size == u.size && t.GetType() == u.GetType()
+            Assert.Contains(Units(1), t => Near(At(t), Mirror(At(u))) && t.size == u.size && t.GetType() == u.GetType()
                 && t.GetComponent<SpriteRenderer>().color.Equals(m.tcolor[m.teamcolor[1]]));
         var objects = All<bullet>();
         Assert.InRange(objects.Count, 0, 8);
         Assert.True(objects.Count(b => b.btype == 5) <= 2);
-        foreach (var b in objects) Assert.Contains(objects, o => (At(o) - Mirror(At(b))).magnitude < 1 && o.btype == b.btype);
+        foreach (var b in objects) Assert.Contains(objects, o => Near(At(o), Mirror(At(b))) && o.btype == b.btype);
         Assert.True(Shows(" Score: " + mine.Count));
         Assert.Equal(2, Engine.controls.Count(c => c.text == " Score: " + mine.Count));
     }
