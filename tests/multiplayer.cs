@@ -132,7 +132,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J13_restart_lays_a_new_board_and_sometimes_an_advertisement()
+    public void J13_restart_lays_a_new_board_or_reopens_the_level()
     {
         Multiplayer(new[] { 0 }, new int[0]);
         var old = All<board>().Single();
@@ -145,5 +145,12 @@ public class multiplayer : game
         for (int i = 0; i < 15; i++) Do("click 740 1220", "wait 60");
         int ads = stdout.ToString().Split("advertisement shown").Length - 1;
         Assert.InRange(ads, 1, 8);
+
+        player.Begin();
+        Level(2);
+        Pull(Units(0)[0], 0.3f, 0);
+        Do("wait 60", "click 740 1220", "wait 120");
+        Assert.True(Shows("Level 2") && Shows("4 steps"));
+        Assert.Equal(2, Units(1).Count);
     }
 }
