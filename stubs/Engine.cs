@@ -128,7 +128,9 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Log(e.InnerException); }
         }
 
-        static List<MonoBehaviour> Behaviours() => Objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>The components of that type on the live objects of the running scene.</summary>
+        internal static List<T> All<T>() where T : Component => Objects.SelectMany(g => g.components.OfType<T>()).ToList();
+        static List<MonoBehaviour> Behaviours() => All<MonoBehaviour>();
 
         /// <summary>Start for each new behaviour, before its first Update or physics step.</summary>
         static void StartFresh()

@@ -52,8 +52,7 @@ namespace UnityEngine
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<T> All<T>() where T : Component => Engine.scene.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<T>()).ToList();
-        static List<Collider2D> Live() => All<Collider2D>().Where(c => c.enabled).ToList();
+        static List<Collider2D> Live() => Engine.All<Collider2D>().Where(c => c.enabled).ToList();
 
         /// <summary>The enabled collider that contains the point; where several do, the one with the lowest z.</summary>
         public static Collider2D OverlapPoint(Vector2 point) =>
@@ -73,7 +72,7 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.deltaTime;
-            foreach (var rb in All<Rigidbody2D>())
+            foreach (var rb in Engine.All<Rigidbody2D>())
             {
                 rb.velocity = rb.velocity * (1 / (1 + rb.drag * dt));
                 rb.transform.position += (Vector3)(rb.velocity * dt);
