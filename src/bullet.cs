@@ -178,7 +178,7 @@ public class bullet : UnityEngine.MonoBehaviour
                         this.StartCoroutine(this.Shrink(this.gameObject));
                     }
                 if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
-                    if ((((other.gameObject.GetComponent(typeof(bullet)) as bullet).from.gameObject.GetComponent(typeof(unit)) as unit).team != (this.from.gameObject.GetComponent(typeof(unit)) as unit).team))
+                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).from != null && (((other.gameObject.GetComponent(typeof(bullet)) as bullet).from.gameObject.GetComponent(typeof(unit)) as unit).team != (this.from.gameObject.GetComponent(typeof(unit)) as unit).team))
                     {
                         (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = UnityEngine.Vector3.zero;
                         this.StartCoroutine(this.Shrink(other.gameObject));
@@ -271,7 +271,7 @@ public class bullet : UnityEngine.MonoBehaviour
         for (i = 0; i < 60; i++)
         {
             lerpeff = UnityEngine.Mathf.Lerp(lerpeff, 0, UnityEngine.Time.deltaTime * 7);
-            this.transform.localScale = new UnityEngine.Vector3(0.3f, lerpeff * 0.3f, 1);
+            this.transform.localScale = new UnityEngine.Vector3(0.3f, lerpeff, 1);
             yield return new UnityEngine.WaitForSeconds(0.01f);
         }
         lerpeff = 0;

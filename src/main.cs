@@ -77,6 +77,8 @@ public void Start()
 	style[4].fontSize = (int)(40*sr);
 	style[8].fontSize = (int)(60*sr);
 	style[9].fontSize = (int)(70*sr);
+	// A pause left by the back key or a menu button must not freeze the reloaded scene.
+	Time.timeScale = 1;
 	StartCoroutine(Lerp(0));
 }
 
@@ -270,9 +272,9 @@ public void OnGUI()
 			break;
 		
 		case 6:
-			// Solo play is always team 0's turn. The countdown sets pturn to -1, which greys out
-			// all controls.
-			pturn = 0;
+			// Solo play is always team 0's turn. The steps-out countdown sets pturn to -1, which
+			// greys out all controls while it runs (lvcountdown set).
+			if(lvcountdown==0)pturn = 0;
 			Buttons(0,singlecolorpointer[teamcolor[0]]);
 			
 			GUI.Label(new Rect(sw/2 - 150*sr , 10*sr + lerpeff[0]*100*sr , 300*sr, 200*sr),"Level "+(level+1),style[9]);

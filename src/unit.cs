@@ -52,7 +52,7 @@
          if (mc.GetComponent<main>().pturn == team) GetComponent<SpriteRenderer>().color = color;
          else GetComponent<SpriteRenderer>().color = color * 0.7f;
          
-         if (mc.GetComponent<main>().won == -2) StartCoroutine(Kill());
+         if (mc.GetComponent<main>().won == -2 && GetComponent<Collider2D>().enabled) StartCoroutine(Kill());
          
          // A drag only starts when nothing else holds main.uniting, so at most one piece aims at a
          // time, and only on its own side's turn.
@@ -106,7 +106,7 @@
                  tpointarrow.transform.localScale = new Vector3(0.01f,0.01f,0.01f);
              }
          }
-         else GetComponent<SpriteRenderer>().color = color;
+         else if (mc.GetComponent<main>().pturn == team) GetComponent<SpriteRenderer>().color = color;
      }
      
      public void Release() {

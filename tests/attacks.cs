@@ -80,6 +80,11 @@ public class attacks : game
         Assert.True(field != null);
         Do("wait 60");
         Assert.True(shot == null);
+
+        var blast = m.boardobj[1].GetComponent<boardsingle>().obj[0].GetComponent<bullet>().bulletobj;
+        Object.Instantiate(blast, field.transform.position, Quaternion.identity);
+        Do("wait 5");
+        Assert.True(field != null);
     }
 
     [Fact]

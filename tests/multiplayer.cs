@@ -16,7 +16,7 @@ public class multiplayer : game
         Assert.Equal(mine.Count, Units(1).Count);
         foreach (var u in mine)
             Assert.Contains(Units(1), t => Near(At(t), Mirror(At(u))) && t.size == u.size && t.GetType() == u.GetType()
-                && t.GetComponent<SpriteRenderer>().color.Equals(m.tcolor[m.teamcolor[1]]));
+                && t.GetComponent<SpriteRenderer>().color.Equals(m.tcolor[m.teamcolor[1]] * 0.7f));
         var objects = All<bullet>();
         Assert.InRange(objects.Count, 0, 8);
         Assert.True(objects.Count(b => b.btype == 5) <= 2);
@@ -128,6 +128,9 @@ public class multiplayer : game
         Click("Back Menu");
         Do("wait 1");
         Assert.Equal(0, m.GUIstate);
+        Assert.Equal(1, Time.timeScale);
+        Multiplayer(new[] { 0 }, new int[0]);
+        Do("click 740 1110", "key escape", "wait 1");
         Assert.Equal(1, Time.timeScale);
     }
 
