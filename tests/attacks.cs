@@ -13,7 +13,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J8_a_pushing_shot_pushes_the_enemy_it_hits_and_vanishes()
+    public void a_pushing_shot_pushes_the_enemy_it_hits_and_vanishes()
     {
         Level(2);
         var enemy = Units(1).OrderBy(u => u.transform.position.x).First();
@@ -26,7 +26,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J8_a_bomb_blasts_units_away_when_its_time_runs_out()
+    public void a_bomb_blasts_units_away_when_its_time_runs_out()
     {
         Level(3);
         var enemy = Units(1).OrderBy(u => u.transform.position.x).First();
@@ -41,7 +41,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J8_a_laser_pushes_its_unit_back_and_the_unit_in_its_beam_forward()
+    public void a_laser_pushes_its_unit_back_and_the_unit_in_its_beam_forward()
     {
         Level(3);
         var laser = Player("laser");
@@ -56,7 +56,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J8_a_freeze_field_stops_an_enemy_unit_or_shot_and_is_used_up()
+    public void a_freeze_field_stops_an_enemy_unit_or_shot_and_is_used_up()
     {
         Level(4);
         var enemy = Units(1).OrderBy(u => u.transform.position.y).First();
@@ -88,7 +88,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J9_mines_explode_on_a_unit_and_on_a_blast()
+    public void mines_explode_on_a_unit_and_on_a_blast()
     {
         Level(2);
         var shooter = Player("shooter");
@@ -100,7 +100,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J9_a_wall_removes_a_shot_and_sets_off_a_bomb()
+    public void a_wall_removes_a_shot_and_sets_off_a_bomb()
     {
         Level(2);
         Attack(Player("shooter"), 0.7f, -0.7f);
@@ -119,7 +119,7 @@ public class attacks : game
     }
 
     [Fact]
-    public void J9_a_portal_sends_shots_and_units_to_the_mirrored_point_and_not_back()
+    public void a_portal_sends_shots_and_units_to_the_mirrored_point_and_not_back()
     {
         Level(1);
         var shooter = Player("shooter");

@@ -7,7 +7,7 @@ public class levels : game
     static float Top(string text) => Engine.controls.Single(c => c.text == text).rect.y;
 
     [Fact]
-    public void J14_the_map_lists_the_levels_scrolls_and_opens_one()
+    public void the_map_lists_the_levels_scrolls_and_opens_one()
     {
         Do("wait 200");
         Click(" Levels ");
@@ -28,7 +28,7 @@ public class levels : game
     }
 
     [Fact]
-    public void J15_a_level_lays_its_map_and_each_shot_uses_a_step()
+    public void a_level_lays_its_map_and_each_shot_uses_a_step()
     {
         Level(1);
         Assert.True(Shows("Level 1") && Shows("3 steps"));
@@ -46,7 +46,7 @@ public class levels : game
     }
 
     [Fact]
-    public void J16_a_level_won_opens_the_next_one()
+    public void a_level_won_opens_the_next_one()
     {
         Level(1);
         Pull(Units(0)[0], 0, -1);
@@ -63,7 +63,7 @@ public class levels : game
     }
 
     [Fact]
-    public void J16_a_level_where_both_sides_are_emptied_is_lost()
+    public void a_level_where_both_sides_are_emptied_is_lost()
     {
         Level(1);
         Pull(Units(0)[0], 0, -1);
@@ -75,7 +75,7 @@ public class levels : game
     }
 
     [Fact]
-    public void J16_a_level_lost_is_tried_again()
+    public void a_level_lost_is_tried_again()
     {
         Level(1);
         foreach (var dx in new[] { -0.3f, 0.3f, -0.3f })

@@ -5,7 +5,7 @@ using Xunit;
 public class menu : game
 {
     [Fact]
-    public void J1_the_menu_shows_its_texture_version_buttons_and_rate()
+    public void the_menu_shows_its_texture_version_buttons_and_rate()
     {
         Do("wait 200");
         Assert.Contains(Engine.controls, c => c.kind == "Texture");
@@ -15,7 +15,7 @@ public class menu : game
     }
 
     [Fact]
-    public void J2_rate_opens_the_store_page()
+    public void rate_opens_the_store_page()
     {
         Do("wait 200");
         Click("");
@@ -23,7 +23,7 @@ public class menu : game
     }
 
     [Fact]
-    public void J3_back_reloads_the_menu_and_quits_from_it()
+    public void back_reloads_the_menu_and_quits_from_it()
     {
         Do("wait 200");
         Click(" How to play? ");
@@ -37,7 +37,7 @@ public class menu : game
     }
 
     [Fact]
-    public void J4_the_tutorial_steps_through_four_pages_then_the_menu()
+    public void the_tutorial_steps_through_four_pages_then_the_menu()
     {
         Do("wait 200");
         Click(" How to play? ");
@@ -54,7 +54,7 @@ public class menu : game
     }
 
     [Fact]
-    public void J5_tiles_toggle_and_multiplayer_needs_a_unit()
+    public void tiles_toggle_and_multiplayer_needs_a_unit()
     {
         Do("wait 200");
         Click(" Battle! ");

@@ -7,7 +7,7 @@ public class multiplayer : game
     static Vector2 Mirror(Vector2 p) => new Vector2(768 - p.x, 1280 - p.y);
 
     [Fact]
-    public void J6_the_board_lays_mirrored_pairs_in_two_colours()
+    public void the_board_lays_mirrored_pairs_in_two_colours()
     {
         Multiplayer(new[] { 0, 1, 2 }, new[] { 0, 1, 2 });
         Assert.NotEqual(m.teamcolor[0], m.teamcolor[1]);
@@ -26,7 +26,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J7_a_turn_aims_launches_or_attacks_and_passes()
+    public void a_turn_aims_launches_or_attacks_and_passes()
     {
         Multiplayer(new[] { 0, 1 }, new int[0]);
         var u = Units(0).First(x => x.atype == 0);
@@ -79,7 +79,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J10_a_side_at_zero_loses_after_the_countdown()
+    public void a_side_at_zero_loses_after_the_countdown()
     {
         KnockOutSide0();
         Assert.True(Shows(" 4"));
@@ -90,7 +90,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J11_rematch_lays_a_new_board_and_back_menu_returns()
+    public void rematch_lays_a_new_board_and_back_menu_returns()
     {
         KnockOutSide0();
         Do("wait 300");
@@ -114,7 +114,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J12_pause_stops_time_until_resume_or_back_menu()
+    public void pause_stops_time_until_resume_or_back_menu()
     {
         Multiplayer(new[] { 0 }, new int[0]);
         Do("click 740 1110");
@@ -135,7 +135,7 @@ public class multiplayer : game
     }
 
     [Fact]
-    public void J13_restart_lays_a_new_board_or_reopens_the_level()
+    public void restart_lays_a_new_board_or_reopens_the_level()
     {
         Multiplayer(new[] { 0 }, new int[0]);
         var old = All<board>().Single();
