@@ -79,14 +79,14 @@ public class board : MonoBehaviour {
 	 			ransize = Random.Range(3,6);
 	 			unittype = GetUnit();
 	 			
-	 			g = (GameObject)Instantiate(units[unittype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 			g = Instantiate(units[unittype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 			SetRotationZ(g, Random.Range(0,360));
 	 			g.GetComponent<unit>().color = tcolor[mc.GetComponent<main>().teamcolor[0]];
 	 			g.GetComponent<unit>().colorpointer = colorpointer[mc.GetComponent<main>().teamcolor[0]];
 	 			g.GetComponent<unit>().team = 0;
 	 			g.GetComponent<unit>().size = 0.2f*(ransize/6f);
 	 			
-	 			g = (GameObject)Instantiate(units[unittype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 			g = Instantiate(units[unittype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 			SetRotationZ(g, Random.Range(0,360));
 	 			g.GetComponent<unit>().color = tcolor[mc.GetComponent<main>().teamcolor[1]];
 	 			g.GetComponent<unit>().colorpointer = colorpointer[mc.GetComponent<main>().teamcolor[1]];
@@ -98,10 +98,10 @@ public class board : MonoBehaviour {
 	 			if(objtype != 2 || portalcount == 0){
 	 				int rotran = Random.Range(0,8);
 	 				
-	 				g = (GameObject)Instantiate(obj[objtype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 				g = Instantiate(obj[objtype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 				SetRotationZ(g, rotran*45);
 	 				
-	 				g = (GameObject)Instantiate(obj[objtype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 				g = Instantiate(obj[objtype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 				SetRotationZ(g, rotran*45);
 	 			}
 	 			if(objtype == 2 && portalcount == 0) portalcount++;

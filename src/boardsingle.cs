@@ -103,7 +103,7 @@ public class boardsingle : MonoBehaviour {
 	 	
 	 	GameObject g;
 	 	
-	 	g = (GameObject)Instantiate(units[unittype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 	g = Instantiate(units[unittype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 		Quaternion rot = g.transform.localRotation;
 	 		Vector3 euler = rot.eulerAngles;
 	 		euler.z = Random.Range(0,360);
@@ -120,7 +120,7 @@ public class boardsingle : MonoBehaviour {
 	 	
 	 	GameObject g;
 	 	
-	 	g = (GameObject)Instantiate(obj[objtype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 	g = Instantiate(obj[objtype],transform.position + (Vector3)(pos * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 		Quaternion rot = g.transform.localRotation;
 	 		Vector3 euler = rot.eulerAngles;
 	 		euler.z = rotran*45;
@@ -128,7 +128,7 @@ public class boardsingle : MonoBehaviour {
 	 		g.transform.localRotation = rot;
 	 		
 	 		if(objtype == 2){
-	 		g = (GameObject)Instantiate(obj[objtype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
+	 		g = Instantiate(obj[objtype],transform.position + (Vector3)((new Vector2(7,9) - pos) * 0.7f) - new Vector3(2.55f,3.15f,0),Quaternion.identity);
 	 		rot = g.transform.localRotation;
 	 		euler = rot.eulerAngles;
 	 		euler.z = rotran*45;

@@ -157,7 +157,7 @@ public void OnGUI()
 				{
 				GUIstate = 2;
 				Getteamcolor();
-				tboard = Instantiate(boardobj[0],Vector3.zero,Quaternion.identity) as GameObject;
+				tboard = Instantiate(boardobj[0],Vector3.zero,Quaternion.identity);
 				StartCoroutine(Lerp(1));
 				StartCoroutine(Lerp(0));
 				}else{
@@ -188,7 +188,7 @@ public void OnGUI()
 					won=-2;
 					Getteamcolor();
 					tboard.SendMessage("Leave");
-					tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity) as GameObject;
+					tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity);
 					print(won);
 				}
 			}else{
@@ -205,7 +205,7 @@ public void OnGUI()
 					// at 422 uses one in eight.
 					if(Random.Range(0,3)==1)Advertisement.Show();
 
-					tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity) as GameObject;
+					tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity);
 				}
 				if(GUI.Button(new Rect(sw/2 - 200*sr , sh/2+80*sr - lerpeff[3]*100*sr , 400*sr, 70*sr), "Back Menu",style[0]))
 				{
@@ -234,7 +234,7 @@ public void OnGUI()
 			GUI.color = new Color(1,1,1,lerpeff[0]);
 			GUI.Button(new Rect(sw/2 - 200*sr , sh/2-25*sr + (1-lerpeff[0])*100 , 400*sr, 50*sr)," <Battle!> ",style[0]);
 
-			((SpriteRenderer)GameObject.Find("Background").gameObject.GetComponent(typeof(SpriteRenderer))).color = new Color(0,0,0,0.3f+lerpeff[0]);
+			GameObject.Find("Background").GetComponent<SpriteRenderer>().color = new Color(0,0,0,0.3f+lerpeff[0]);
 			
 			GUI.color = new Color(1,1,1,1-lerpeff[1]);
 			maproll-=maprollv*10;
@@ -365,8 +365,8 @@ public void OpenLevel(int id)
 	teamcolor[1]=id/10+1;
 
 	level = id;
-	tboard = Instantiate(boardobj[1],Vector3.zero,Quaternion.identity) as GameObject;
-	((boardsingle)tboard.GetComponent(typeof(boardsingle))).level = id;
+	tboard = Instantiate(boardobj[1],Vector3.zero,Quaternion.identity);
+	tboard.GetComponent<boardsingle>().level = id;
 }
 
 
@@ -434,7 +434,7 @@ public void Buttons(int id,Color color)
 
 	float ts = 0;
 	// ts is the board's own animation value. Pause and restart stay greyed out while it is not 0.
-	if(tboard!=null)if(tboard.GetComponent(typeof(board))==null)ts = ((boardsingle)tboard.GetComponent(typeof(boardsingle))).lerpeff; else ts = ((board)tboard.GetComponent(typeof(board))).lerpeff;
+	if(tboard!=null)if(tboard.GetComponent<board>()==null)ts = tboard.GetComponent<boardsingle>().lerpeff; else ts = tboard.GetComponent<board>().lerpeff;
 	if(pturn!=id || ts!=0)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.8f);
 	else if(GUI.Button(new Rect(sw-110*sr , sh-220*sr+lerpeff[0]*100*sr , 100*sr , 100*sr)," ",style[10])){
 		// The old pausing value becomes the time scale. Pausing from 0 sets timeScale 0 and
@@ -450,7 +450,7 @@ public void Buttons(int id,Color color)
 		Getteamcolor();
 		tboard.SendMessage("Leave");
 		if(GUIstate==6)StartCoroutine(endgameopen(false));else
-		tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity) as GameObject;
+		tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity);
 		
 		if(Random.Range(0,8)==1)Advertisement.Show();
 	}

@@ -59,7 +59,7 @@
          if (mc.GetComponent<main>().pausing == 0 && GetComponent<Collider2D>() == Physics2D.OverlapPoint(mc.GetComponent<main>().mpos) && mc.GetComponent<main>().uniting == null && mc.GetComponent<main>().pturn == team) {
              dragging = 1;  
              mc.GetComponent<main>().uniting = gameObject;    
-             tpointarrow = Instantiate(pointarrow, transform.position, Quaternion.identity) as GameObject;
+             tpointarrow = Instantiate(pointarrow, transform.position, Quaternion.identity);
              tpointarrow.transform.Find("dir").GetComponent<SpriteRenderer>().color = colorpointer*0.7f;
          }
          
@@ -118,7 +118,7 @@
                  break;
              case 1:
                  GameObject bultm = null;
-                 bultm = Instantiate(bulletobj, transform.position, transform.rotation) as GameObject;
+                 bultm = Instantiate(bulletobj, transform.position, transform.rotation);
                      
                  float angle = tpointarrow.transform.localRotation.eulerAngles.z;
                  Quaternion r = bultm.transform.localRotation;
