@@ -21,17 +21,17 @@ public class bullet : UnityEngine.MonoBehaviour
     public virtual IEnumerator Start()
     {
         this.btimer = UnityEngine.Time.time + this.blife;
-        this.mc = (UnityEngine.Camera.main as UnityEngine.Component).gameObject;
+        this.mc = UnityEngine.Camera.main.gameObject;
 
         switch (this.btype)
         {
             case 2:
-                (this.GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource).Play();
-                (this.GetComponent(typeof(UnityEngine.CircleCollider2D)) as UnityEngine.CircleCollider2D).radius = 0;
+                this.GetComponent<UnityEngine.AudioSource>().Play();
+                this.GetComponent<UnityEngine.CircleCollider2D>().radius = 0;
                 // The radius stays 0 for one frame and only then grows to range, so the blast's
                 // trigger enters fire as it expands rather than at spawn.
                 yield return null;
-                (this.GetComponent(typeof(UnityEngine.CircleCollider2D)) as UnityEngine.CircleCollider2D).radius = this.range;
+                this.GetComponent<UnityEngine.CircleCollider2D>().radius = this.range;
                 this.StartCoroutine(this.Dead());
                 break;
             case 3:
@@ -39,7 +39,7 @@ public class bullet : UnityEngine.MonoBehaviour
             case 5:
                 // Board objects have no from, and keep size 0.
                 if (this.from != null)
-                    this.size = (this.from.gameObject.GetComponent(typeof(unit)) as unit).size;
+                    this.size = this.from.gameObject.GetComponent<unit>().size;
                 // Starting at zero scale with lerpeff 1, Lerp lets Update grow the shot to full
                 // size.
                 this.transform.localScale = new UnityEngine.Vector3(0, 0, 1);
@@ -47,7 +47,7 @@ public class bullet : UnityEngine.MonoBehaviour
                 break;
             case 6:
                 if (this.from.gameObject != null)
-                    this.size = (this.from.gameObject.GetComponent(typeof(unit)) as unit).size;
+                    this.size = this.from.gameObject.GetComponent<unit>().size;
                 var position = this.transform.position;
                 // A z of 0.2 places the field behind shots that sit at z 0.
                 position.z = 0.2f;
@@ -57,12 +57,12 @@ public class bullet : UnityEngine.MonoBehaviour
                 break;
             case 7:
                 if (this.from.gameObject != null)
-                    this.size = (this.from.gameObject.GetComponent(typeof(unit)) as unit).size;
-                (this.GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource).Play();
+                    this.size = this.from.gameObject.GetComponent<unit>().size;
+                this.GetComponent<UnityEngine.AudioSource>().Play();
                 var scale = this.transform.localScale;
                 scale.y = 0;
                 this.transform.localScale = scale;
-                (this.from.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).AddForce(this.transform.right * -this.size * 65);
+                this.from.GetComponent<UnityEngine.Rigidbody2D>().AddForce(this.transform.right * -this.size * 65);
                 // Recoil is applied while the beam has zero height; it reaches full height (size *
                 // 10) on the next frame, so its trigger only fires from then on.
                 yield return null;
@@ -94,14 +94,14 @@ public class bullet : UnityEngine.MonoBehaviour
                 this.transform.localScale = new UnityEngine.Vector3(0.15f * (1 - this.lerpeff), 0.15f * (1 - this.lerpeff), 1);
                 // A won value of -2 is taken as the round ending, and all persistent kinds clear
                 // themselves on it.
-                if ((this.mc.GetComponent(typeof(main)) as main).won == -2)
+                if (this.mc.GetComponent<main>().won == -2)
                     this.StartCoroutine(this.Kill());
                 break;
             case 4:
                 // This kind is drawn as a 4:1 bar; pushing shots and bombs that touch it are
                 // removed.
                 this.transform.localScale = new UnityEngine.Vector3((4 * (1 - this.lerpeff)), 1 * (1 - this.lerpeff), 1);
-                if ((this.mc.GetComponent(typeof(main)) as main).won == -2)
+                if (this.mc.GetComponent<main>().won == -2)
                     this.StartCoroutine(this.Kill());
                 break;
             case 5:
@@ -113,14 +113,14 @@ public class bullet : UnityEngine.MonoBehaviour
                 v.z = x;
                 r.eulerAngles = v;
                 this.transform.localRotation = r;
-                if ((this.mc.GetComponent(typeof(main)) as main).won == -2)
+                if (this.mc.GetComponent<main>().won == -2)
                     this.StartCoroutine(this.Kill());
                 break;
             case 6:
                 // The field's size follows the firing unit's size, for example size 0.5 gives a
                 // scale of 3.
                 this.transform.localScale = new UnityEngine.Vector3((this.size * 6) * (1 - this.lerpeff), (this.size * 6) * (1 - this.lerpeff), 1);
-                if ((this.mc.GetComponent(typeof(main)) as main).won == -2)
+                if (this.mc.GetComponent<main>().won == -2)
                     this.StartCoroutine(this.Kill());
                 break;
         }
@@ -131,62 +131,62 @@ public class bullet : UnityEngine.MonoBehaviour
         switch (this.btype)
         {
             case 0:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null && other.gameObject != this.from)
+                if (other.gameObject.GetComponent<unit>() != null && other.gameObject != this.from)
                 {
-                    (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).AddForce(this.transform.right * (this.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity.magnitude * 4);
+                    other.gameObject.GetComponent<UnityEngine.Rigidbody2D>().AddForce(this.transform.right * this.gameObject.GetComponent<UnityEngine.Rigidbody2D>().velocity.magnitude * 4);
                     this.StartCoroutine(this.Kill());
-                    (this.GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource).Play();
+                    this.GetComponent<UnityEngine.AudioSource>().Play();
                 }
-                if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
-                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).btype == 4)
+                if (other.gameObject.GetComponent<bullet>() != null)
+                    if (other.gameObject.GetComponent<bullet>().btype == 4)
                     {
                         this.StartCoroutine(this.Kill());
-                        (this.GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource).Play();
+                        this.GetComponent<UnityEngine.AudioSource>().Play();
                     }
                 break;
             case 1:
-                if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
+                if (other.gameObject.GetComponent<bullet>() != null)
                 {
-                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).btype == 4)
+                    if (other.gameObject.GetComponent<bullet>().btype == 4)
                         this.Explode();
                 }
                 break;
             case 2:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null)
-                    (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).AddForce(UnityEngine.Vector3.Normalize(other.gameObject.transform.position - this.transform.position) * this.aforce);
+                if (other.gameObject.GetComponent<unit>() != null)
+                    other.gameObject.GetComponent<UnityEngine.Rigidbody2D>().AddForce(UnityEngine.Vector3.Normalize(other.gameObject.transform.position - this.transform.position) * this.aforce);
                 break;
             case 3:
                 // The mine goes off on any unit, including its owner, or when a blast wave reaches
                 // it, which lets explosions chain.
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null || ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null && (other.gameObject.GetComponent(typeof(bullet)) as bullet).btype == 2))
+                if (other.gameObject.GetComponent<unit>() != null || (other.gameObject.GetComponent<bullet>() != null && other.gameObject.GetComponent<bullet>().btype == 2))
                     this.Explode();
                 break;
             case 5:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null)
-                    if ((other.gameObject.GetComponent(typeof(unit)) as unit).portaling == 0)
-                        (other.gameObject.GetComponent(typeof(unit)) as unit).SendMessage("InPortal", this.transform.position);
-                if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
-                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).btype != 7 && (other.gameObject.GetComponent(typeof(bullet)) as bullet).btype != 2 && (other.gameObject.GetComponent(typeof(bullet)) as bullet).btype != 6)
-                        if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).portaling == 0)
-                            (other.gameObject.GetComponent(typeof(bullet)) as bullet).SendMessage("InPortal", this.transform.position);
+                if (other.gameObject.GetComponent<unit>() != null)
+                    if (other.gameObject.GetComponent<unit>().portaling == 0)
+                        other.gameObject.GetComponent<unit>().SendMessage("InPortal", this.transform.position);
+                if (other.gameObject.GetComponent<bullet>() != null)
+                    if (other.gameObject.GetComponent<bullet>().btype != 7 && other.gameObject.GetComponent<bullet>().btype != 2 && other.gameObject.GetComponent<bullet>().btype != 6)
+                        if (other.gameObject.GetComponent<bullet>().portaling == 0)
+                            other.gameObject.GetComponent<bullet>().SendMessage("InPortal", this.transform.position);
                 break;
             case 6:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null)
-                    if ((other.gameObject.GetComponent(typeof(unit)) as unit).team != (this.from.gameObject.GetComponent(typeof(unit)) as unit).team)
+                if (other.gameObject.GetComponent<unit>() != null)
+                    if (other.gameObject.GetComponent<unit>().team != this.from.gameObject.GetComponent<unit>().team)
                     {
-                        (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = UnityEngine.Vector3.zero;
+                        other.gameObject.GetComponent<UnityEngine.Rigidbody2D>().velocity = UnityEngine.Vector3.zero;
                         this.StartCoroutine(this.Shrink(this.gameObject));
                     }
-                if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
-                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).from != null && (((other.gameObject.GetComponent(typeof(bullet)) as bullet).from.gameObject.GetComponent(typeof(unit)) as unit).team != (this.from.gameObject.GetComponent(typeof(unit)) as unit).team))
+                if (other.gameObject.GetComponent<bullet>() != null)
+                    if (other.gameObject.GetComponent<bullet>().from != null && (other.gameObject.GetComponent<bullet>().from.gameObject.GetComponent<unit>().team != this.from.gameObject.GetComponent<unit>().team))
                     {
-                        (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = UnityEngine.Vector3.zero;
+                        other.gameObject.GetComponent<UnityEngine.Rigidbody2D>().velocity = UnityEngine.Vector3.zero;
                         this.StartCoroutine(this.Shrink(other.gameObject));
                     }
                 break;
             case 7:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null && other.gameObject != this.from)
-                    (other.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).AddForce(this.transform.right * this.size * 10 * 5);
+                if (other.gameObject.GetComponent<unit>() != null && other.gameObject != this.from)
+                    other.gameObject.GetComponent<UnityEngine.Rigidbody2D>().AddForce(this.transform.right * this.size * 10 * 5);
                 break;
         }
     }
@@ -196,12 +196,12 @@ public class bullet : UnityEngine.MonoBehaviour
         switch (this.btype)
         {
             case 5:
-                if ((other.gameObject.GetComponent(typeof(unit)) as unit) != null)
-                    if ((other.gameObject.GetComponent(typeof(unit)) as unit).portaling == 2)
-                        (other.gameObject.GetComponent(typeof(unit)) as unit).portaling = 0;
-                if ((other.gameObject.GetComponent(typeof(bullet)) as bullet) != null)
-                    if ((other.gameObject.GetComponent(typeof(bullet)) as bullet).portaling == 2)
-                        (other.gameObject.GetComponent(typeof(bullet)) as bullet).portaling = 0;
+                if (other.gameObject.GetComponent<unit>() != null)
+                    if (other.gameObject.GetComponent<unit>().portaling == 2)
+                        other.gameObject.GetComponent<unit>().portaling = 0;
+                if (other.gameObject.GetComponent<bullet>() != null)
+                    if (other.gameObject.GetComponent<bullet>().portaling == 2)
+                        other.gameObject.GetComponent<bullet>().portaling = 0;
                 break;
         }
     }
@@ -224,8 +224,8 @@ public class bullet : UnityEngine.MonoBehaviour
     
     public virtual IEnumerator Kill()
     {
-        (this.gameObject.GetComponent(typeof(UnityEngine.Collider2D)) as UnityEngine.Collider2D).enabled = false;
-        (this.gameObject.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = UnityEngine.Vector2.zero;
+        this.gameObject.GetComponent<UnityEngine.Collider2D>().enabled = false;
+        this.gameObject.GetComponent<UnityEngine.Rigidbody2D>().velocity = UnityEngine.Vector2.zero;
         int i;
         float lerpeff = 1;
         for (i = 0; i < 60; i++)
@@ -259,7 +259,7 @@ public class bullet : UnityEngine.MonoBehaviour
             yield return new UnityEngine.WaitForSeconds(0.01f);
         }
         lerpeff = 0;
-        (this.gameObject.GetComponent(typeof(UnityEngine.Collider2D)) as UnityEngine.Collider2D).enabled = false;
+        this.gameObject.GetComponent<UnityEngine.Collider2D>().enabled = false;
         UnityEngine.Object.Destroy(this.gameObject);
     }
     
@@ -275,7 +275,7 @@ public class bullet : UnityEngine.MonoBehaviour
             yield return new UnityEngine.WaitForSeconds(0.01f);
         }
         lerpeff = 0;
-        (this.gameObject.GetComponent(typeof(UnityEngine.Collider2D)) as UnityEngine.Collider2D).enabled = false;
+        this.gameObject.GetComponent<UnityEngine.Collider2D>().enabled = false;
         UnityEngine.Object.Destroy(this.gameObject);
     }
     
@@ -296,7 +296,7 @@ public class bullet : UnityEngine.MonoBehaviour
         int i;
         // Velocity is saved before the shot is held in place and is restored after the jump, so it
         // leaves the portal with its entry speed and direction.
-        UnityEngine.Vector3 velocity = (this.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity;
+        UnityEngine.Vector3 velocity = this.GetComponent<UnityEngine.Rigidbody2D>().velocity;
         // portaling 1 marks the shot as mid-transit; portals only send InPortal while portaling is
         // 0, which keeps the coroutine from running twice at once.
         this.portaling = 1;
@@ -304,14 +304,14 @@ public class bullet : UnityEngine.MonoBehaviour
         for (i = 0; i < 30; i++)
         {
             this.lerpeff = UnityEngine.Mathf.Lerp(this.lerpeff, 1, UnityEngine.Time.deltaTime * 20);
-            (this.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = UnityEngine.Vector3.zero;
+            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = UnityEngine.Vector3.zero;
             yield return new UnityEngine.WaitForSeconds(0.01f);
         }
         this.lerpeff = 1;
         // The exit point mirrors the entry through the world origin, so a portal at (3, -2) sends
         // the shot to (-3, 2); z is kept so draw order does not change.
         this.transform.position = new UnityEngine.Vector3(0 - pos.x, 0 - pos.y, this.transform.position.z);
-        (this.GetComponent(typeof(UnityEngine.Rigidbody2D)) as UnityEngine.Rigidbody2D).velocity = velocity;
+        this.GetComponent<UnityEngine.Rigidbody2D>().velocity = velocity;
         this.lerpeff = 0;
         // portaling becomes 2, not 0, so the shot is not pulled straight back into the mirrored
         // portal; OnTriggerExit2D resets it to 0 once the shot leaves a portal's trigger.
