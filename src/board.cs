@@ -28,9 +28,8 @@ public class board : MonoBehaviour {
 	 
 	 void Update () {
 	   
-		float jk = lerpeff*10;
 		Vector3 p = transform.localPosition;
-		p.y = jk;
+		p.y = lerpeff*10;
 		transform.localPosition = p;
 	   
 	 }

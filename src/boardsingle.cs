@@ -44,9 +44,8 @@ public class boardsingle : MonoBehaviour {
 	 
 	 void Update () {
 	   
-		float jk = lerpeff*10;
 		Vector3 p = transform.localPosition;
-		p.y = jk;
+		p.y = lerpeff*10;
 		transform.localPosition = p;
 	   
 	 }

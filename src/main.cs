@@ -606,8 +606,6 @@ public void Getteamcolor()
 }
 
 public int GetUnitno(int id){
-	int tt;
-	tt = (unitno[id]);
-	return(tt);
+	return(unitno[id]);
 }
 }

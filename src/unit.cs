@@ -117,8 +117,7 @@
                  GetComponent<Rigidbody2D>().AddForce(tpointarrow.transform.right*tpointarrow.transform.localScale.x * force*GetComponent<Rigidbody2D>().mass);
                  break;
              case 1:
-                 GameObject bultm = null;
-                 bultm = Instantiate(bulletobj, transform.position, transform.rotation);
+                 GameObject bultm = Instantiate(bulletobj, transform.position, transform.rotation);
                      
                  float angle = tpointarrow.transform.localRotation.eulerAngles.z;
                  Quaternion r = bultm.transform.localRotation;
