@@ -371,12 +371,12 @@ public void OpenLevel(int id)
 
 
 
-public IEnumerator endgameopen(bool boo)
+public IEnumerator endgameopen(bool nextmap)
 {
 	// Waits one frame so the old board can handle "Leave" before the next board is instantiated.
 	yield return null;
 	
-	if(boo){level++;OpenLevel(level);}else OpenLevel(level);
+	if(nextmap){level++;OpenLevel(level);}else OpenLevel(level);
 }
 
 
@@ -432,10 +432,10 @@ public void Buttons(int id,Color color)
 	if(pturn!=id)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.5f);
 	if(tboard!=null)GUI.Label(new Rect(sw-400*sr , sh-210*sr+lerpeff[0]*100*sr , 250*sr, 200*sr)," Score: "+GetUnitno(id),style[6]);
 
-	float ts = 0;
-	// ts is the board's own animation value. Pause and restart stay greyed out while it is not 0.
-	if(tboard!=null)if(tboard.GetComponent<board>()==null)ts = tboard.GetComponent<boardsingle>().lerpeff; else ts = tboard.GetComponent<board>().lerpeff;
-	if(pturn!=id || ts!=0)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.8f);
+	float boardlerp = 0;
+	// boardlerp is the board's own animation value. Pause and restart stay greyed out while it is not 0.
+	if(tboard!=null)if(tboard.GetComponent<board>()==null)boardlerp = tboard.GetComponent<boardsingle>().lerpeff; else boardlerp = tboard.GetComponent<board>().lerpeff;
+	if(pturn!=id || boardlerp!=0)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.8f);
 	else if(GUI.Button(new Rect(sw-110*sr , sh-220*sr+lerpeff[0]*100*sr , 100*sr , 100*sr)," ",style[10])){
 		// The old pausing value becomes the time scale. Pausing from 0 sets timeScale 0 and
 		// pausing 1, and Resume reverses this.
@@ -444,7 +444,7 @@ public void Buttons(int id,Color color)
 	}
 
 	if(wintimer==-1)
-	if(pturn!=id || ts!=0)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.8f);
+	if(pturn!=id || boardlerp!=0)GUI.color = new Color(0.7f,0.7f,0.7f,(1-lerpeff[0])*0.8f);
 	else if(GUI.Button(new Rect(sw-110*sr , sh-110*sr+lerpeff[0]*100*sr , 100*sr , 100*sr)," ",style[3])){
 		won=-2;
 		Getteamcolor();

@@ -117,23 +117,23 @@
                  GetComponent<Rigidbody2D>().AddForce(tpointarrow.transform.right*tpointarrow.transform.localScale.x * force*GetComponent<Rigidbody2D>().mass);
                  break;
              case 1:
-                 GameObject bultm = Instantiate(bulletobj, transform.position, transform.rotation);
+                 GameObject tbullet = Instantiate(bulletobj, transform.position, transform.rotation);
                      
                  float angle = tpointarrow.transform.localRotation.eulerAngles.z;
-                 Quaternion r = bultm.transform.localRotation;
+                 Quaternion r = tbullet.transform.localRotation;
                  Vector3 e = r.eulerAngles;
                  e.z = angle;
                  r.eulerAngles = e;                   
                               
-                 bultm.transform.localRotation = r;  
+                 tbullet.transform.localRotation = r;  
                          
                  // Projectile force uses this piece's mass, not the projectile's, so heavier
                  // pieces fire harder.
-                 bultm.GetComponent<Rigidbody2D>().AddForce(tpointarrow.transform.right*tpointarrow.transform.localScale.x * bforce*GetComponent<Rigidbody2D>().mass);      
+                 tbullet.GetComponent<Rigidbody2D>().AddForce(tpointarrow.transform.right*tpointarrow.transform.localScale.x * bforce*GetComponent<Rigidbody2D>().mass);      
                  
-                 bultm.transform.Find("bullet").gameObject.GetComponent<SpriteRenderer>().color = color*1;
+                 tbullet.transform.Find("bullet").gameObject.GetComponent<SpriteRenderer>().color = color*1;
                  // The projectile keeps a reference to the piece that fired it.
-                 bultm.GetComponent<bullet>().from = gameObject;
+                 tbullet.GetComponent<bullet>().from = gameObject;
                  break;
          }       
          
