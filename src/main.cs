@@ -202,7 +202,7 @@ public void OnGUI()
 					tboard.SendMessage("Leave");
 
 					// One chance in three of showing an ad per rematch. The in-game restart button
-					// at 422 uses one in eight.
+					// in Buttons uses one in eight.
 					if(Random.Range(0,3)==1)Advertisement.Show();
 
 					tboard =  Instantiate(boardobj[0],Vector3.zero,Quaternion.identity);
